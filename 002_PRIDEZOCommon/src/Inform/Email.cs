@@ -246,6 +246,13 @@ namespace PRIDEZO.Common.Inform
 
             m.Subject = args.Subject;
             m.Body = args.Content;
+            if (args.Attachments != null)
+            {
+                foreach (EmailAttachment a in args.Attachments)
+                {
+                    m.Attachments.Add(a);
+                }
+            }
 
             try
             {
@@ -255,7 +262,7 @@ namespace PRIDEZO.Common.Inform
             catch (Exception e)
             {
                 string msg = string.Format("发送邮件出现异常。异常e:{5}；收件人:{0}；抄送人：{1}；暗送人:{2}；主题：{3}，内容：{4}。",
-                Extension.InformReceiverToString(args.Receiver, ";"), Extension.ListToString(args.CCReceiver, ";"), Extension.ListToString(args.BCCReceiver, ";"), args.Subject, args.Content, e.Message);
+                Extension.InformReceiverToString<InformReceiver>(args.Receiver, ";"), Extension.ListToString(args.CCReceiver, ";"), Extension.ListToString(args.BCCReceiver, ";"), args.Subject, args.Content, e.Message);
                 Log.WriteLog(msg);
                 ErrorMsgs.Add(msg);
                 return false;
