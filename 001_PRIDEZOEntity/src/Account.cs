@@ -904,6 +904,7 @@ namespace PRIDEZO.Entity
             account.AccountPassword = dr["AccountPassword"].ToString();
             // Flags are true only when the stored text is exactly "1". Anything else, including
             // NULL, reads as false.
+            account.AutoDelivery = dr["AutoDelivery"].ToString() == "1";
             account.ChatToolDelivery = dr["ChatToolDelivery"].ToString() == "1";
             account.RemarkDelivery = dr["RemarkDelivery"].ToString() == "1";
             account.AccountEmailDelivery = dr["AccountEmailDelivery"].ToString() == "1";
