@@ -134,9 +134,9 @@ namespace PRIDEZO.Entity
         /// </summary>
         public bool Add(int ProductId, string text, char splitChar, bool IsSavePassword)
         {
-            // Collapses runs of two or more CR/LF characters into one "\r\n" so that blank lines
-            // yield no empty rows. A lone "\n" line break is not matched and stays inside a row.
-            text = Regex.Replace(text, "[\r\n]{2,}", "\r\n").Trim();
+            // Turns every run of CR/LF characters into one "\r\n", so that each line break ends a
+            // card, a lone "\n" included, and blank lines yield no empty rows.
+            text = Regex.Replace(text, "[\r\n]+", "\r\n").Trim();
             // Line breaks are swapped for '*' before splitting, so a '*' already present in a card
             // number also splits the row. For example, "A*B" becomes two cards.
             text = text.Replace("\r\n", "*");
