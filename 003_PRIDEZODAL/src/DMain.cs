@@ -41,7 +41,15 @@ namespace PRIDEZO.DAL
         /// </summary>
         public static bool Run(string sql)
         {
-            return Execute(sql) >= 0;
+            try
+            {
+                Execute(sql);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
         }
 
         /// <summary>
@@ -49,7 +57,14 @@ namespace PRIDEZO.DAL
         /// </summary>
         public static bool RunUpdate(string sql)
         {
-            return Execute(sql) > 0;
+            try
+            {
+                return Execute(sql) > 0;
+            }
+            catch
+            {
+                return false;
+            }
         }
 
         /// <summary>
@@ -82,10 +97,6 @@ namespace PRIDEZO.DAL
             try
             {
                 return ica.RunSql();
-            }
-            catch
-            {
-                return -1;
             }
             finally
             {

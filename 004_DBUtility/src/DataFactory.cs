@@ -56,14 +56,22 @@ namespace DBUtility.Data
 
         public string CommandString { get; set; }
 
+        private SqliteConnection Connection
+        {
+            get
+            {
+                if (_connection == null)
+                {
+                    _connection = new SqliteConnection(_connectionString);
+                    _connection.Open();
+                }
+                return _connection;
+            }
+        }
+
         private SqliteCommand CreateCommand()
         {
-            if (_connection == null)
-            {
-                _connection = new SqliteConnection(_connectionString);
-                _connection.Open();
-            }
-            SqliteCommand command = _connection.CreateCommand();
+            SqliteCommand command = Connection.CreateCommand();
             command.CommandText = CommandString;
             command.Transaction = _transaction;
             return command;
@@ -98,8 +106,7 @@ namespace DBUtility.Data
 
         public void BeginTrans()
         {
-            CreateCommand().Dispose();
-            _transaction = _connection.BeginTransaction();
+            _transaction = Connection.BeginTransaction();
         }
 
         public void CommitTrans()

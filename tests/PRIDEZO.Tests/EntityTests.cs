@@ -135,6 +135,7 @@ namespace PRIDEZO.Tests
             Assert.Equal(new[] { "-1", "-1", "-1" }, ids.Select(sign));
             Assert.True(log.ReverseSign(ids.Take(1).ToList(), "1=1"));
             Assert.Equal(new[] { "1", "-1", "-1" }, ids.Select(sign));
+            Assert.False(log.ReverseSign(ids, "NoSuchColumn=1"));
             Assert.False(log.ReverseSign(null, "1=1"));
             Assert.True(log.ReverseSign(new List<int>(), "1=1"));
         }
