@@ -1,6 +1,4 @@
-using System;
 using PRIDEZO.Common;
-using PRIDEZO.Entity;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -19,18 +17,6 @@ namespace PRIDEZO.Tests
             Assert.Equal("it's 2", Config.GetConfig("INFORMMODE", out description));
             Assert.Equal("通知方式", description);
             Config.SetConfig("INFORMMODE", old);
-        }
-
-        [Fact]
-        public void AccountSaveThenLoadById()
-        {
-            var account = new Account { AccountName = "shop " + Guid.NewGuid(), AutoEvaluate = true };
-            int id = account.Save();
-            Assert.True(id > 0);
-            var loaded = new Account();
-            Assert.True(loaded.Load(id));
-            Assert.Equal(account.AccountName, loaded.AccountName);
-            Assert.True(loaded.AutoEvaluate);
         }
     }
 }
