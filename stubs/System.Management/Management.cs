@@ -11,13 +11,11 @@ namespace System.Management
 {
     public class PropertyData
     {
-        public PropertyData(string name, object value)
+        public PropertyData(object value)
         {
-            Name = name;
             Value = value;
         }
 
-        public string Name { get; private set; }
         public object Value { get; private set; }
     }
 
@@ -40,7 +38,7 @@ namespace System.Management
 
         internal void Add(string name, object value)
         {
-            properties[name] = new PropertyData(name, value);
+            properties[name] = new PropertyData(value);
         }
     }
 
@@ -66,8 +64,6 @@ namespace System.Management
         {
             this.objects = objects;
         }
-
-        public int Count { get { return objects.Count; } }
 
         public IEnumerator GetEnumerator()
         {
