@@ -19,7 +19,7 @@ namespace PRIDEZO.Tests
             return new List<EntityBase.Filter> { new EntityBase.Filter { FilterParam1 = column, FilterParam2 = "='", FilterParam3 = value, FilterParam4 = "'" } };
         }
 
-        private static Account Stored(string name)
+        internal static Account Stored(string name)
         {
             var account = new Account { AccountName = name };
             Assert.True(account.Save() > 0);

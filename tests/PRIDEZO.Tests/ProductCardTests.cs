@@ -28,8 +28,7 @@ namespace PRIDEZO.Tests
         [Fact]
         public void ProductSaveUpdateLoadAndDelete()
         {
-            var account = new Account { AccountName = Unique("shop") };
-            account.Save();
+            Account account = Stored(Unique("shop"));
             var product = new Product { AccountId = account.Id, ProductName = "Card", ProductFullName = Unique("Q'Card "), MaxBuyLimit = 3, IsSendCard = true, IsVirtual = false };
             int id = product.Save();
             Assert.True(id > 0);
@@ -66,8 +65,7 @@ namespace PRIDEZO.Tests
         [Fact]
         public void ProductListsJoinTheAccountAndDescribeFlags()
         {
-            var account = new Account { AccountName = Unique("joined") };
-            account.Save();
+            Account account = Stored(Unique("joined"));
             var product = new Product { AccountId = account.Id, ProductName = "Card", ProductFullName = "Full", IsSendCard = true };
             product.Save();
 
