@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using PRIDEZO.Common.Inform;
 using PRIDEZO.Common.Inform.DBEntity;
@@ -13,7 +15,9 @@ using Xunit;
 namespace PRIDEZO.Tests
 {
     /// <summary>
-    /// A real SMTP server on 127.0.0.1:25 (Debian's python3-aiosmtpd) that keeps every message in a maildir.
+    /// A real SMTP server on 127.0.0.1:25 (smtp_server.py on Debian's python3-aiosmtpd) that requires STARTTLS
+    /// and the login shop/secret, and keeps every message in a maildir. Its certificate is made here, and this
+    /// test process alone trusts it.
     /// </summary>
     public sealed class SmtpServer : IDisposable
     {
@@ -22,8 +26,12 @@ namespace PRIDEZO.Tests
 
         public SmtpServer()
         {
-            process = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-                "-m aiosmtpd -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox " + MailDir) { UseShellExecute = false });
+            string cert = MailDir + ".crt", key = MailDir + ".key";
+            Process.Start(new ProcessStartInfo("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1 -keyout " + key + " -out " + cert)
+                { UseShellExecute = false, RedirectStandardError = true }).WaitForExit();
+            var trusted = new X509Certificate2(cert);
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => trusted.Equals(certificate);
+            process = Process.Start(new ProcessStartInfo("/usr/bin/python3", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "smtp_server.py") + " " + MailDir + " " + cert + " " + key) { UseShellExecute = false });
             for (int i = 0; i < 100; i++)
             {
                 if (process.HasExited)
@@ -130,29 +138,39 @@ namespace PRIDEZO.Tests
             string subject = "Unsent " + Guid.NewGuid();
             var email = new Email();
             Assert.False(email.Send(Args("127.0.0.2", subject), true));
-            Assert.True(email.SendAndSave(Args("127.0.0.2", subject), 7, true));
+            Assert.False(email.SendAndSave(Args("127.0.0.2", subject), 7, true));
 
             EmailInform row = RowWithSubject(subject);
             Assert.Equal(0, row.Status);
             Assert.Contains("发送邮件出现异常", row.Remark);
             Assert.Contains(subject, row.Remark);
+
+            EmailArgs malformed = Args("127.0.0.1", "Malformed " + subject);
+            malformed.Receiver.Add(new EmailReceiver("not an address", "X"));
+            Assert.False(email.SendAndSave(malformed, 7, true));
+            Assert.Equal(0, RowWithSubject("Malformed " + subject).Status);
         }
 
         [Fact]
-        public void FailedThreadedSendSetsItsOwnRowToStatusZero()
+        public void FailedThreadedSendsSetTheirOwnRowsToStatusZero()
         {
             string subject = "Threaded " + Guid.NewGuid();
-            Assert.True(new Email().SendAndSave(Args("127.0.0.2", subject), 7, false));
+            var email = new Email();
+            Assert.True(email.SendAndSave(Args("127.0.0.2", subject), 7, false));
+            Assert.True(email.SendAndSave(Args("127.0.0.2", "Second " + subject), 7, false));
             Assert.Equal(Email.InformValue, RowWithSubject(subject).Status);
 
-            EmailInform row = null;
-            for (int i = 0; i < 100 && (row == null || row.Status != 0); i++)
+            foreach (string s in new[] { subject, "Second " + subject })
             {
-                Thread.Sleep(200);
-                row = RowWithSubject(subject);
+                EmailInform row = null;
+                for (int i = 0; i < 100 && (row == null || row.Status != 0); i++)
+                {
+                    Thread.Sleep(200);
+                    row = RowWithSubject(s);
+                }
+                Assert.Equal(0, row.Status);
+                Assert.Contains(s, row.Remark);
             }
-            Assert.Equal(0, row.Status);
-            Assert.Contains(subject, row.Remark);
         }
 
         [Fact]

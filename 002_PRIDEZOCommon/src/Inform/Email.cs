@@ -44,11 +44,13 @@ namespace PRIDEZO.Common.Inform
             {
                 data.RunSql();
                 data.CommandString = "select last_insert_rowid()";
-                currentEmailInformId = int.Parse(data.GetScalar().ToString());
+                eifl.Id = int.Parse(data.GetScalar().ToString());
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                Log.WriteLog(ex, "保存邮件记录失败");
+                eifl.Id = -1;
                 return false;
             }
             finally
@@ -139,6 +141,8 @@ namespace PRIDEZO.Common.Inform
             }
             eifl.AddTime = DateTime.Now;
             eifl.Subject = args.Subject;
+            ErrorMsgs.Clear();
+            sendingLog = eifl;
             if (this.Send(args, Synchronization))
             {
                 eifl.Status = Email.InformValue;
@@ -148,16 +152,22 @@ namespace PRIDEZO.Common.Inform
                 eifl.Remark = Extension.ListToString(ErrorMsgs, ";");
                 eifl.Status = 0;
             }
-            Save(eifl);
-            return true;
+            sendingLog = null;
+            bool saved = Save(eifl);
+            lock (eifl)
+            {
+                Monitor.PulseAll(eifl);
+            }
+            return saved && eifl.Status == Email.InformValue;
         }
 
         public override bool Send(SendArgs sArgs, bool Synchronization)
         {
             if (!Synchronization)
             {
-                Thread thr = new Thread(new ParameterizedThreadStart(ThreadSendEmail));
-                thr.Start(sArgs);
+                EInformLog log = sendingLog;
+                Thread thr = new Thread(() => ThreadSendEmail(sArgs, log));
+                thr.Start();
                 return true;
             }
             else
@@ -166,12 +176,24 @@ namespace PRIDEZO.Common.Inform
             }
         }
 
-        private void ThreadSendEmail(object m)
+        private void ThreadSendEmail(SendArgs args, EInformLog log)
         {
             Thread.Sleep(2000);
-            SendArgs args = m as SendArgs;
             if (!this.SendEmail(args))
             {
+                int currentEmailInformId = -1;
+                if (log != null)
+                {
+                    // SendAndSave保存记录后才有Id
+                    lock (log)
+                    {
+                        while (log.Id == 0)
+                        {
+                            Monitor.Wait(log);
+                        }
+                        currentEmailInformId = log.Id;
+                    }
+                }
                 if (-1 == currentEmailInformId)
                 {
                     Log.WriteLog("当前Email发送模式为thread，邮件发送失败了，但CurrentInforLogId为-1，无法将失败记录写入数据库");
@@ -179,7 +201,7 @@ namespace PRIDEZO.Common.Inform
                 }
                 string remark = Extension.ListToString(ErrorMsgs, ";");
                 string updateSql = string.Format("update EmailInform Set Status={0},Remark='{1}' where Id={2}"
-                    , 0, remark == null ? string.Empty : remark.Replace("'", "''"), this.currentEmailInformId);
+                    , 0, remark == null ? string.Empty : remark.Replace("'", "''"), currentEmailInformId);
                 ICommonAccess data = DataFactory.GetInstance(DataProvider.SQLite, Config.GetConnectionString());
                 data.CommandString = updateSql;
                 try
@@ -187,8 +209,9 @@ namespace PRIDEZO.Common.Inform
                     data.RunSql();
                     return;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Log.WriteLog(ex, "当前Email发送模式为thread，邮件发送失败了，但失败记录写入数据库失败");
                     return;
                 }
                 finally
@@ -206,56 +229,56 @@ namespace PRIDEZO.Common.Inform
             sc.UseDefaultCredentials = false;
             sc.Credentials = new System.Net.NetworkCredential(args.SenderUserLoginName, args.SenderUserPassword);
             sc.DeliveryMethod = SmtpDeliveryMethod.Network;
-            sc.EnableSsl = false; //gmail  需要加密验证
+            sc.EnableSsl = true; //gmail  需要加密验证
             MailMessage m = new MailMessage();
-
-            MailAddress from = new MailAddress(args.SenderEmail, args.SenderName, Encoding.GetEncoding("gb2312"));
-            m.From = from;
-
-            m.BodyEncoding = Encoding.GetEncoding("gb2312");
-            m.IsBodyHtml = true;
-            MailAddress to;
-            if (args.Receiver != null && args.Receiver.Count != 0)
-            {
-                foreach (InformReceiver r in args.Receiver)
-                {
-                    to = new MailAddress(r.Receiver, r.ReceiverName);
-                    m.To.Add(to);
-                }
-            }
-
-            MailAddress cc;
-            if (args.CCReceiver != null && args.CCReceiver.Count != 0)
-            {
-                foreach (EmailReceiver r in args.CCReceiver)
-                {
-                    cc = new MailAddress(r.Receiver, r.ReceiverName);
-                    m.CC.Add(cc);
-                }
-            }
-
-            MailAddress bcc;
-            if (args.BCCReceiver != null && args.BCCReceiver.Count != 0)
-            {
-                foreach (EmailReceiver r in args.BCCReceiver)
-                {
-                    bcc = new MailAddress(r.Receiver, r.ReceiverName);
-                    m.Bcc.Add(bcc);
-                }
-            }
-
-            m.Subject = args.Subject;
-            m.Body = args.Content;
-            if (args.Attachments != null)
-            {
-                foreach (EmailAttachment a in args.Attachments)
-                {
-                    m.Attachments.Add(a);
-                }
-            }
 
             try
             {
+                MailAddress from = new MailAddress(args.SenderEmail, args.SenderName, Encoding.GetEncoding("gb2312"));
+                m.From = from;
+
+                m.BodyEncoding = Encoding.GetEncoding("gb2312");
+                m.IsBodyHtml = true;
+                MailAddress to;
+                if (args.Receiver != null && args.Receiver.Count != 0)
+                {
+                    foreach (InformReceiver r in args.Receiver)
+                    {
+                        to = new MailAddress(r.Receiver, r.ReceiverName);
+                        m.To.Add(to);
+                    }
+                }
+
+                MailAddress cc;
+                if (args.CCReceiver != null && args.CCReceiver.Count != 0)
+                {
+                    foreach (EmailReceiver r in args.CCReceiver)
+                    {
+                        cc = new MailAddress(r.Receiver, r.ReceiverName);
+                        m.CC.Add(cc);
+                    }
+                }
+
+                MailAddress bcc;
+                if (args.BCCReceiver != null && args.BCCReceiver.Count != 0)
+                {
+                    foreach (EmailReceiver r in args.BCCReceiver)
+                    {
+                        bcc = new MailAddress(r.Receiver, r.ReceiverName);
+                        m.Bcc.Add(bcc);
+                    }
+                }
+
+                m.Subject = args.Subject;
+                m.Body = args.Content;
+                if (args.Attachments != null)
+                {
+                    foreach (EmailAttachment a in args.Attachments)
+                    {
+                        m.Attachments.Add(a);
+                    }
+                }
+
                 sc.Send(m);
                 return true;
             }
@@ -273,6 +296,10 @@ namespace PRIDEZO.Common.Inform
             }
         }
 
-        int currentEmailInformId = -1;
+        /// <summary>
+        /// SendAndSave正在保存的记录，异步发送的线程失败时更新它
+        /// </summary>
+        [ThreadStatic]
+        private static EInformLog sendingLog;
     }
 }
