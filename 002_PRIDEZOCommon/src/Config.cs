@@ -17,7 +17,7 @@ namespace PRIDEZO.Common
         {
             if (dic == null)
             {
-                dic = new Dictionary<string, string>();
+                Dictionary<string, string> loaded = new Dictionary<string, string>();
                 ICommonAccess access = DataFactory.GetInstance(DataProvider.SQLite, GetConnectionString());
                 access.CommandString = "select * from Config order by Id asc";
                 DataTable table = access.GetDataTable();
@@ -27,8 +27,9 @@ namespace PRIDEZO.Common
                 }
                 foreach (DataRow r in table.Rows)
                 {
-                    dic.Add(r["Key"].ToString(), r["Value"].ToString());
+                    loaded.Add(r["Key"].ToString(), r["Value"].ToString());
                 }
+                dic = loaded;
             }
             return dic[key];
         }
@@ -171,9 +172,11 @@ namespace PRIDEZO.Common
 
         public static object ReadObject(string path)
         {
-            FileStream fs = new FileStream(Config.GetConfigDirectoryPath()+path, FileMode.Open, FileAccess.Read, FileShare.Read);
-            BinaryFormatter bf = new BinaryFormatter();
-            return (object)bf.Deserialize(fs);
+            using (FileStream fs = new FileStream(Config.GetConfigDirectoryPath()+path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                BinaryFormatter bf = new BinaryFormatter();
+                return (object)bf.Deserialize(fs);
+            }
         }
         #endregion
 

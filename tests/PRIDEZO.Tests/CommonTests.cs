@@ -21,6 +21,7 @@ namespace PRIDEZO.Tests
             Assert.Equal(16, password.Length);
             Assert.All(password, c => Assert.Contains(c, Const.Varchar));
             Assert.Equal(password, Config.GetDBPassword());
+            Assert.True(Config.SetDBPassword());
         }
 
         [Fact]

@@ -1,4 +1,6 @@
+using System;
 using PRIDEZO.Common;
+using PRIDEZO.DAL;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +19,18 @@ namespace PRIDEZO.Tests
             Assert.Equal("it's 2", Config.GetConfig("INFORMMODE", out description));
             Assert.Equal("通知方式", description);
             Config.SetConfig("INFORMMODE", old);
+
+            // A first load that fails leaves nothing cached, so the next call loads again.
+            Assert.True(DMain.Run("alter table Config rename to ConfigAside"));
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => Config.GetConfig("INFORMMODE"));
+            }
+            finally
+            {
+                DMain.Run("alter table ConfigAside rename to Config");
+            }
+            Assert.Equal(old, Config.GetConfig("INFORMMODE"));
         }
     }
 }
