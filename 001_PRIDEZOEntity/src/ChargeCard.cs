@@ -229,7 +229,9 @@ namespace PRIDEZO.Entity
             string sql_GetCount = string.Format("select count(*) from ChargeCard where Status=0 and ProductId={0}", ProductId);
             ICommonAccess ica = DMain.GetObj();
             ica.CommandString = sql;
-            DataTable dt = ica.GetDataTable();
+            DataTable dt;
+            try { dt = ica.GetDataTable(); }
+            catch { ica.Close(); throw; }
             if (dt == null || dt.Rows.Count == 0)
             {
                 ica.Close();
@@ -241,10 +243,8 @@ namespace PRIDEZO.Entity
             iChargeCard = DataTableToEntity(dt);
             ica.CommandString = sql_GetCount;
             try { dt = ica.GetDataTable(); }
-            catch(Exception ex) { Log.WriteLog(ex, "GetTopUnUsedChargeCard执行失败！"); }
+            catch(Exception ex) { Log.WriteLog(ex, "GetTopUnUsedChargeCard执行失败！"); iChargeCard = new List<ChargeCard>(); UnUsedChargeCardCount = -1; return false; }
             finally{ica.Close();}
-            // If the count query failed and was logged, dt still holds the card rows. This line
-            // would then parse the first card's Id as the count.
             UnUsedChargeCardCount = Extension.ToInt(dt.Rows[0][0].ToString()) - ChargeCardCount;
             return true;
         }
@@ -254,7 +254,8 @@ namespace PRIDEZO.Entity
         /// <summary>
         /// Marks the given cards as used by UsedUser for OrderNo. UsedUser and OrderNo must not be
         /// null, or Replace throws. An empty or null id list returns false without touching the
-        /// database.
+        /// database. Only unused cards are taken: if any of them is already used, no card changes
+        /// and it returns false.
         /// </summary>
         public static bool UpdateUsed(string UsedUser,string OrderNo, List<int> Ids)
         {
@@ -263,7 +264,7 @@ namespace PRIDEZO.Entity
             // Ids.ToString(',') is an extension method from the referenced libraries that joins
             // the ids with commas.
             string ids = Ids.ToString(',');
-            string sql = string.Format("update ChargeCard set UsedUser='{0}',Status=1,OrderNo='{1}' where Id in ({2})",UsedUser.Replace("'","''"),OrderNo.Replace("'","''"),ids);
+            string sql = string.Format("update ChargeCard set UsedUser='{0}',Status=1,OrderNo='{1}' where Id in ({2}) and Status=0 and (select count(*) from ChargeCard where Id in ({2}) and Status=0)={3}",UsedUser.Replace("'","''"),OrderNo.Replace("'","''"),ids,Ids.Distinct().Count());
             return DMain.RunUpdate(sql);
         }
 
@@ -449,8 +450,8 @@ namespace PRIDEZO.Entity
         }
 
         /// <summary>
-        /// This is a shared counter for all instances, and the increment is not thread-safe. It
-        /// only grows, so after 900 calls the suffix has four digits.
+        /// This is a shared counter for all instances, and the increment is atomic, so concurrent
+        /// calls get different values. It only grows, so after 900 calls the suffix has four digits.
         /// </summary>
         static int temp = 100;
 
@@ -459,7 +460,7 @@ namespace PRIDEZO.Entity
             // An 18-digit timestamp to a tenth of a millisecond, followed by the counter. For
             // example, "201501021304050123" + "100". Uniqueness relies on the counter, not on the
             // clock.
-            return DateTime.Now.ToString("yyyyMMddHHmmssffff") + temp++;
+            return DateTime.Now.ToString("yyyyMMddHHmmssffff") + (System.Threading.Interlocked.Increment(ref temp) - 1);
         }
         /// <summary>
         /// Builds a 10-character password from 62 letters and digits using cryptographic random

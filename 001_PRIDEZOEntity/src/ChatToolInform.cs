@@ -81,9 +81,14 @@ namespace PRIDEZO.Entity
         public int Save()
         {
             ICommonAccess dataOpr = DMain.GetObj();
-            int rtn = Save(dataOpr);
-            dataOpr.Close();
-            return rtn;
+            try
+            {
+                return Save(dataOpr);
+            }
+            finally
+            {
+                dataOpr.Close();
+            }
         }
 
         public int Save(ICommonAccess ica)

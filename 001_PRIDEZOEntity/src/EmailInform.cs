@@ -266,7 +266,7 @@ namespace PRIDEZO.Entity
             {
                 return new List<string>();
             }
-            string mailregex = @"([a-z|A-Z|0-9|_|-|.]*?@[a-z|A-Z|0-9|-]*.[a-z|A-Z|0-9]*[.[a-z|A-Z|0-9]*]{0,1})";
+            string mailregex = @"([a-z|A-Z|0-9|_|-|.]*?@[a-z|A-Z|0-9|-]*\.[a-z|A-Z|0-9]*[.[a-z|A-Z|0-9]*]{0,1})";
             Regex r = new Regex(mailregex);
             Match m = r.Match(text);
             List<string> mailboxlist = new List<string>();

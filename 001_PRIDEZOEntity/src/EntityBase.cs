@@ -107,7 +107,7 @@ namespace PRIDEZO.Entity
                 }
             }
             //排序
-            sql += " order by " + (Sort == null ? "AddTime Desc" : Sort);
+            sql += " order by " + (string.IsNullOrEmpty(Sort) ? "AddTime Desc" : Sort);
             //是否分页
             if (PageSize <= 0 || PageIndex <= 0)
             {

@@ -83,6 +83,8 @@ namespace PRIDEZO.Tests
             table = product.GetList(Where("AccountId", account.Id.ToString()), null, 0, 0, ref count, "ProductsList_ForComboBox");
             Assert.Equal(new[] { "Id", "ProductName", "ProductFullName", "IsSendCard" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(1, count);
+            product.GetList(Where("AccountId", account.Id.ToString()), "", 0, 0, ref count, null);
+            Assert.Equal(1, count);
         }
 
         [Fact]
@@ -127,6 +129,7 @@ namespace PRIDEZO.Tests
 
             string order = Unique("order");
             Assert.True(ChargeCard.UpdateUsed("buyer'1", order, cards.Select(c => c.Id).ToList()));
+            Assert.False(ChargeCard.UpdateUsed("buyer2", Unique("order"), cards.Select(c => c.Id).ToList()));
             Assert.False(ChargeCard.UpdateUsed("buyer", order, new List<int>()));
             List<ChargeCard> used;
             Assert.True(new ChargeCard().Load(order, out used));
@@ -136,6 +139,7 @@ namespace PRIDEZO.Tests
             Assert.True(new ChargeCard().GetTopUnUsedChargeCard(product.Id, 5, out cards, out remaining));
             Assert.Equal("N2021", cards.Single().CardNo);
             Assert.Equal(-4, remaining);
+            Assert.False(ChargeCard.UpdateUsed("buyer2", order, new List<int> { cards[0].Id, used[0].Id }));
             Assert.True(ChargeCard.UpdateUsed("buyer", order, new List<int> { cards[0].Id }));
             Assert.False(new ChargeCard().GetTopUnUsedChargeCard(product.Id, 1, out cards, out remaining));
             Assert.Equal(-1, remaining);
