@@ -147,13 +147,13 @@ namespace PRIDEZO.Common
         {
             Dictionary<string, string> dict = new Dictionary<string, string>();
             var r = new System.Security.Cryptography.RNGCryptoServiceProvider();
-            int Length = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789`-=~!@#$%^&*()_+".Length;
+            int Length = Const.Varchar.Length;
             string password = string.Empty;
             byte[] buffer = new byte[4];
             for (int i = 0; i < 16; i++)
             {
                 r.GetBytes(buffer);
-                password += "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789`-=~!@#$%^&*()_+"[(int)(BitConverter.ToUInt32(buffer, 0) % (uint)Length)];
+                password += Const.Varchar[(int)(BitConverter.ToUInt32(buffer, 0) % (uint)Length)];
             }
             password=TripleDESCrypto.EncryptText(password);
             dict.Add("DBPassword", password);
@@ -175,7 +175,7 @@ namespace PRIDEZO.Common
             using (FileStream fs = new FileStream(Config.GetConfigDirectoryPath()+path, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                return (object)bf.Deserialize(fs);
+                return bf.Deserialize(fs);
             }
         }
         #endregion

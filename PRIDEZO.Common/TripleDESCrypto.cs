@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Security.Cryptography;
 using System.IO;
+using System.Linq;
 
 namespace PRIDEZO.Common
 {
@@ -15,24 +16,23 @@ namespace PRIDEZO.Common
         /// <summary>
         /// 加密
         /// </summary>
-        /// <param name="Ciphertext"></param>
+        /// <param name="plaintext"></param>
         /// <returns></returns>
-        public static string EncryptText(string Ciphertext)
+        public static string EncryptText(string plaintext)
         {
-            byte[] bArr = EncryptText(Ciphertext, Key, IV);
+            byte[] bArr = EncryptText(plaintext, Key, IV);
             int num = 0;
-            foreach (char chr in Ciphertext)
+            foreach (char chr in plaintext)
             {
                 num += chr;
             }
             var str = new StringBuilder();
             Random r = new Random(num);
-            int Length = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ`-=~!@#$%^&*()_+".Length;
+            int Length = Const.Varchar_NoDigital.Length;
             foreach (byte b in bArr)
             {
-                char c = (char)b;
-                str.Append("abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ`-=~!@#$%^&*()_+"[r.Next(0, Length)]);
-                str.Append((int)c);
+                str.Append(Const.Varchar_NoDigital[r.Next(0, Length)]);
+                str.Append(b);
             }
             return str.ToString().Substring(1);
         }
@@ -48,7 +48,7 @@ namespace PRIDEZO.Common
         {
             for (int i = 0; i < Ciphertext.Length; i++)
             {
-                foreach (char c in "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ`-=~!@#$%^&*()_+")
+                foreach (char c in Const.Varchar_NoDigital)
                 {
                     if (Ciphertext[i] == c)
                     {
@@ -58,7 +58,7 @@ namespace PRIDEZO.Common
                 }
             }
             string[] strArr = Ciphertext.Split(new char[] { '|' });
-            var bArr = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(strArr, p => byte.Parse(p)));
+            var bArr = strArr.Select(p => byte.Parse(p)).ToArray();
             return DecryptText(bArr, Key, IV).TrimEnd('\0');
         }
         #endregion
@@ -83,8 +83,7 @@ namespace PRIDEZO.Common
             {
                 cryptoStream.Write(bytes, 0, bytes.Length);
                 cryptoStream.FlushFinalBlock();
-                byte[] completed = memoryStream.ToArray();
-                return completed;
+                return memoryStream.ToArray();
             }
             catch (CryptographicException e)
             {
@@ -117,8 +116,7 @@ namespace PRIDEZO.Common
             try
             {
                 cryptoStream.Read(bytes, 0, bytes.Length);
-                string source = System.Text.Encoding.UTF8.GetString(bytes);
-                return source;
+                return System.Text.Encoding.UTF8.GetString(bytes);
             }
             catch (CryptographicException e)
             {

@@ -86,12 +86,10 @@ namespace PRIDEZO.Common.Inform
         /// </summary>
         public string EmailArgsReceiversToString(EmailArgs args)
         {
-            string str = string.Format("{0}|{1}|{2}",
+            return string.Format("{0}|{1}|{2}",
                 EmailReceiversToString(EmailReceiver.ListInformReceiver2ListEmailReceiver(args.Receiver)),
                 EmailReceiversToString(args.CCReceiver),
                 EmailReceiversToString(args.BCCReceiver));
-
-            return str;
         }
 
         /// <summary>
@@ -227,45 +225,38 @@ namespace PRIDEZO.Common.Inform
 
             SmtpClient sc = new SmtpClient(args.ServerUrl);
             sc.UseDefaultCredentials = false;
-            sc.Credentials = new System.Net.NetworkCredential(args.SenderUserLoginName, args.SenderUserPassword);
+            sc.Credentials = new NetworkCredential(args.SenderUserLoginName, args.SenderUserPassword);
             sc.DeliveryMethod = SmtpDeliveryMethod.Network;
             sc.EnableSsl = true; //gmail  需要加密验证
             MailMessage m = new MailMessage();
 
             try
             {
-                MailAddress from = new MailAddress(args.SenderEmail, args.SenderName, Encoding.GetEncoding("gb2312"));
-                m.From = from;
+                m.From = new MailAddress(args.SenderEmail, args.SenderName, Encoding.GetEncoding("gb2312"));
 
                 m.BodyEncoding = Encoding.GetEncoding("gb2312");
                 m.IsBodyHtml = true;
-                MailAddress to;
                 if (args.Receiver != null && args.Receiver.Count != 0)
                 {
                     foreach (InformReceiver r in args.Receiver)
                     {
-                        to = new MailAddress(r.Receiver, r.ReceiverName);
-                        m.To.Add(to);
+                        m.To.Add(new MailAddress(r.Receiver, r.ReceiverName));
                     }
                 }
 
-                MailAddress cc;
                 if (args.CCReceiver != null && args.CCReceiver.Count != 0)
                 {
                     foreach (EmailReceiver r in args.CCReceiver)
                     {
-                        cc = new MailAddress(r.Receiver, r.ReceiverName);
-                        m.CC.Add(cc);
+                        m.CC.Add(new MailAddress(r.Receiver, r.ReceiverName));
                     }
                 }
 
-                MailAddress bcc;
                 if (args.BCCReceiver != null && args.BCCReceiver.Count != 0)
                 {
                     foreach (EmailReceiver r in args.BCCReceiver)
                     {
-                        bcc = new MailAddress(r.Receiver, r.ReceiverName);
-                        m.Bcc.Add(bcc);
+                        m.Bcc.Add(new MailAddress(r.Receiver, r.ReceiverName));
                     }
                 }
 
