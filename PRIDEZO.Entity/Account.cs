@@ -429,20 +429,20 @@ namespace PRIDEZO.Entity
             ref int RecordCount,
             object CustomerParam)
         {
-            string columeName =null;
+            string columnName =null;
             string tblName =TableName;
             if (CustomerParam != null)
             {
                 switch (CustomerParam.ToString())
                 {
                     case "AccountList":
-                        columeName = "(select count(*) from Product where Product.AccountId=Account.Id) as ProductsCount,*";
+                        columnName = "(select count(*) from Product where Product.AccountId=Account.Id) as ProductsCount,*";
                         tblName = TableName;
                         break;
                 }
             }
          
-             return GetList(tblName, _Filter, columeName, Sort, PageIndex, PageSize, ref RecordCount);
+             return GetList(tblName, _Filter, columnName, Sort, PageIndex, PageSize, ref RecordCount);
         }
         /// <summary>
         /// 对从数据库查询中获取的DataTable格式化
@@ -547,7 +547,7 @@ namespace PRIDEZO.Entity
           
                     result = this.Id;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Every failure, from the insert or from reading the key, comes back as -1
                     // with the exception dropped. Id may still hold its old value.
@@ -591,7 +591,7 @@ namespace PRIDEZO.Entity
                     ica.RunSql();
                     result = this.Id;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     result = -1;
                 }
@@ -779,7 +779,7 @@ namespace PRIDEZO.Entity
             // Each name is quoted with its single quotes doubled, and a null entry becomes an
             // empty string. For example, O'Neil becomes 'O''Neil'.
             AccountNames = AccountNames.Select(p => "'" + (p == null ? "" : p.Replace("'", "''")) + "'").ToList();
-            string strAccountNames = PRIDEZO.Common.Extension.ToString<string>(AccountNames, ',');
+            string strAccountNames = AccountNames.ToString(',');
 
             string strSql = String.Format("delete from Account where AccountName in ({0})", strAccountNames);
 
@@ -812,7 +812,7 @@ namespace PRIDEZO.Entity
         {
             // The connection from GetObj is closed in finally, but the query itself goes through
             // DMain.Get, not this object.
-            ICommonAccess ok = DMain.GetObj();
+            ICommonAccess ica = DMain.GetObj();
             try
             {
                 string sql = "select * from Account where Id=" + Id;
@@ -826,7 +826,7 @@ namespace PRIDEZO.Entity
                 DataTableToEntity(dt.Rows[0], this);
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any error, including a parse failure in DataTableToEntity, returns false. The
                 // entity may then be partly filled.
@@ -834,7 +834,7 @@ namespace PRIDEZO.Entity
             }
             finally
             {
-                ok.Close();
+                ica.Close();
             }
         }
         /// <summary>
@@ -843,7 +843,7 @@ namespace PRIDEZO.Entity
         /// <param name="AccountName">卖家账户名</param>
         public bool Load(string AccountName)
         {
-            ICommonAccess ok = DMain.GetObj();
+            ICommonAccess ica = DMain.GetObj();
             try
             {
                 // A null AccountName throws here inside try, so Load(string) returns false.
@@ -856,13 +856,13 @@ namespace PRIDEZO.Entity
                 DataTableToEntity(dt.Rows[0], this);
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
             finally
             {
-                ok.Close();
+                ica.Close();
             }
         }
         /// <summary>
@@ -946,8 +946,7 @@ namespace PRIDEZO.Entity
             // code other than 1 or 2 sets it to null.
             if (dr["EvaluateType"].ToString() != "")
             {
-                var tmpVal = int.Parse(dr["EvaluateType"].ToString());
-                switch (tmpVal)
+                switch (int.Parse(dr["EvaluateType"].ToString()))
                 {
                     // 模板
                     case 1: account.EvaluateType = true;

@@ -96,7 +96,7 @@ namespace PRIDEZO.Entity
                 strSql.Append("AccountId,BlackName,Remark,AddTime");
                 strSql.Append(")");
                 strSql.Append(" values (");
-                strSql.Append("" + AccountId + ",");
+                strSql.Append(AccountId + ",");
                 // Quotes are doubled so a name like O'Neil becomes 'O''Neil' inside the literal; a
                 // null property is stored as SQL null.
                 strSql.Append((BlackName == null ? "null" : "'" + BlackName.Replace("'", "''") + "'") + ",");
@@ -107,19 +107,17 @@ namespace PRIDEZO.Entity
                 strSql.Append(")");
 
                 ica.CommandString = strSql.ToString();
-                int num;
                 try
                 {
                     ica.RunSql();
                     // An insert reports 0 on success and -1 on any failure, so callers cannot tell
                     // the new Id from this result.
-                    num = 0;
+                    result = 0;
                 }
                 catch
                 {
-                    num = -1;
+                    result = -1;
                 }
-                result = num;
             }
             else
             {
@@ -134,19 +132,17 @@ namespace PRIDEZO.Entity
                 strSql.Append(" where Id=" + Id);
 
                 ica.CommandString = strSql.ToString();
-                int num;
                 try
                 {
                     ica.RunSql();
                     // An update returns the row's Id on success, -1 on failure; a missing Id still
                     // counts as success.
-                    num = Id;
+                    result = Id;
                 }
                 catch
                 {
-                    num = -1;
+                    result = -1;
                 }
-                result = num;
             }
             return result;
         }

@@ -159,7 +159,7 @@ namespace PRIDEZO.Entity
                     sb.Append((row == null ? "null" : "'" + row.Replace("'", "''") + "'") + ",");
                     // Without saved passwords, the password is stored as SQL null.
                     sb.Append("null,");
-                    sb.Append(0.ToString() + ",");
+                    sb.Append("0,");
                     sb.Append("'" + dt.ToString("s") + "'");
                     sb.Append(");\r\n");
                 }
@@ -182,7 +182,7 @@ namespace PRIDEZO.Entity
                     sb.Append(ProductId.ToString() + ",");
                     sb.Append((tempRow[0] == null ? "null" : "'" + tempRow[0].Replace("'", "''") + "'") + ",");
                     sb.Append((tempRow[1] == null ? "null" : "'" + tempRow[1].Replace("'", "''") + "'") + ",");
-                    sb.Append(0.ToString() + ",");
+                    sb.Append("0,");
                     sb.Append("'" + dt.ToString("s") + "'");
                     sb.Append(");\r\n");
                 }
@@ -327,7 +327,7 @@ namespace PRIDEZO.Entity
                 return false;
             // Each id is quoted as a string literal inside IN, and the database compares these
             // against the numeric Id.
-            string ids = Ids.Select(p => { return "'" + p + "'"; }).ToList().ToString(',');
+            string ids = Ids.Select(p => "'" + p + "'").ToList().ToString(',');
             string sql = string.Format("delete from ChargeCard where Id in ({0})", ids);
             return DMain.Run(sql);
         }
@@ -453,14 +453,14 @@ namespace PRIDEZO.Entity
         /// This is a shared counter for all instances, and the increment is atomic, so concurrent
         /// calls get different values. It only grows, so after 900 calls the suffix has four digits.
         /// </summary>
-        static int temp = 100;
+        static int cardNoCounter = 100;
 
         public string ProduceCardNo()
         {
             // An 18-digit timestamp to a tenth of a millisecond, followed by the counter. For
             // example, "201501021304050123" + "100". Uniqueness relies on the counter, not on the
             // clock.
-            return DateTime.Now.ToString("yyyyMMddHHmmssffff") + (System.Threading.Interlocked.Increment(ref temp) - 1);
+            return DateTime.Now.ToString("yyyyMMddHHmmssffff") + (System.Threading.Interlocked.Increment(ref cardNoCounter) - 1);
         }
         /// <summary>
         /// Builds a 10-character password from 62 letters and digits using cryptographic random

@@ -213,19 +213,19 @@ namespace PRIDEZO.Entity
         
         public List<EmailInform> DataTableToEntity(DataTable dt)
         {
-            List<EmailInform> ceList = new List<EmailInform>();
+            List<EmailInform> eiList = new List<EmailInform>();
             if (dt == null)
             {
-                return ceList;
+                return eiList;
             }
             EmailInform ei = null;
             foreach (DataRow dr in dt.Rows)
             {
                 ei = new EmailInform();
                 this.DataTableToEntity(dr, ei);
-                ceList.Add(ei);
+                eiList.Add(ei);
             }
-            return ceList;
+            return eiList;
         }
         
         private void DataTableToEntity(DataRow dr, EmailInform ei)

@@ -149,7 +149,7 @@ namespace PRIDEZO.Entity
             }
             string sids = Ids.Select(Id => Id.ToString()).ToList().ToString<string>(',');
             string sql = string.Format("update [{0}] set [Sign] = 0-[Sign] where Id in ({1}) and {2}", TableName, sids, strWhereSign);
-            return PRIDEZO.DAL.DMain.Run(sql);
+            return DMain.Run(sql);
         }
     }
 }

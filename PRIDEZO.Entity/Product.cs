@@ -243,7 +243,7 @@ namespace PRIDEZO.Entity
                 return false;
             // Ids are quoted as string literals in the IN list. An empty or null list returns
             // false without running any SQL.
-            string ids = Ids.Select(p =>{return "'"+p+"'";}).ToList().ToString(',');
+            string ids = Ids.Select(p => "'" + p + "'").ToList().ToString(',');
             string sql = string.Format("delete from Product where Id in ({0})",ids);
             return DMain.Run(sql);
         }

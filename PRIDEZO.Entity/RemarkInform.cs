@@ -203,7 +203,7 @@ namespace PRIDEZO.Entity
         public virtual bool Delete(int Id)
         {
             string sql = string.Format("delete from {0} where Id={1}",TableName, Id);
-            return PRIDEZO.DAL.DMain.Run(sql);
+            return DMain.Run(sql);
         }
 
         public virtual bool Delete(List<int> Ids)
@@ -213,7 +213,7 @@ namespace PRIDEZO.Entity
                 return false;
             }
             string sql = string.Format("delete from {0} where Id in ({1})",TableName, Ids.Select(p => "'" + p + "'").ToList().ToString<string>(','));
-            return PRIDEZO.DAL.DMain.Run(sql);
+            return DMain.Run(sql);
         }
 
         public virtual bool Load()
@@ -223,11 +223,11 @@ namespace PRIDEZO.Entity
 
         public virtual bool Load(int Id)
         {
-            ICommonAccess dataOpr = PRIDEZO.DAL.DMain.GetObj();
+            ICommonAccess dataOpr = DMain.GetObj();
             try
             {
                 string sql = string.Format("select * from {0} where Id={1}",TableName, Id);
-                DataTable dt = PRIDEZO.DAL.DMain.Get(sql);
+                DataTable dt = DMain.Get(sql);
                 if (dt == null || dt.Rows.Count == 0)
                 {
                     return false;
